@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using UnityEngine.SceneManagement;
-using UnityEngine.SocialPlatforms;
 using System.Collections.Generic;
-using UnityEngine.Networking;
 using System.Security.Cryptography;
 
 /// <summary>
