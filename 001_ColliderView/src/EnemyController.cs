@@ -136,12 +136,13 @@ public class EnemyController : MonoBehaviour {
 
 	/// <summary>
 	/// Spends a revival and sets a respawn delay of 3 to 7 whole seconds. It also spawns the hit
-	/// effect at the rival's position.
+	/// effect at the rival's position and hands the death to the commentary on broad.
 	/// </summary>
 	private void Kill ()
 	{
 		revivalCnt--;
 		soundCtl.PlaySe ("dead" + charNum);
+		broad.GetComponent<BroadCastController>().getBroadcastEnemyDead(charNum);
 		timerRevial = getRand() % 5 + 3;
 		isDead = true;
 		animator.SetBool ("dead", true);

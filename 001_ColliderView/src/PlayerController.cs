@@ -555,6 +555,7 @@ public class PlayerController : MonoBehaviour
         PlayerPrefs.SetInt("TotalDistance", PlayerPrefs.GetInt("TotalDistance") + gameCtl.distance);
         RecordRank();
         PlayerPrefs.Save();
+        stage.GetComponent<SaveController>().SaveData();
 
         // distance is an int, so the division truncates before Ceil: 250 gives 2, reported as
         // "Distance_200".

@@ -40,6 +40,8 @@ public class StageGenerator : MonoBehaviour
 
     void Update ()
     {
+				// The race distance, kept here for SaveController.SaveData.
+				distance = gameCtl.distance;
 				// Section index under the player, e.g. z = 250 gives 2; sections up to this plus
 				// preInstantiate must exist.
 				int charaPositionIndex = (int)(character.position.z / StageTipSize);

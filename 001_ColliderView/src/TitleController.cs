@@ -125,7 +125,7 @@ public class TitleController : MonoBehaviour
 		}
    public void OnStartButtonClicked()
     {
-        soundCtl.PlaySe("start");
+        soundCtl.PlaySe("btn");
         // Repeated clicks replay the sound but do not reset the timer.
         isClicked = true;
     }
