@@ -40,7 +40,6 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllLines(FilePath, Prefs.Select(p => p.Key + "=" + p.Value));
 		}
 	}
@@ -50,14 +49,16 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static string persistentDataPath { get { return Engine.DataFolder; } }
+		public static string persistentDataPath
+		{
+			get { Directory.CreateDirectory(Engine.DataFolder); return Engine.DataFolder; }
+		}
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static int targetFrameRate = -1;
 
 		// Nothing is rendered: the file is a blank placeholder.
 		public static void CaptureScreenshot(string filename)
 		{
-			Directory.CreateDirectory(persistentDataPath);
 			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new byte[0]);
 		}
 	}
