@@ -1,7 +1,6 @@
 // The scenes Unity would load (Splash, Pass, Title, Main), built as objects with the fields the
 // Inspector would set and the buttons wired as their onClick would be. Art is a blank
 // placeholder: boxes with tags, silent clips with a name and a length.
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -17,7 +16,7 @@ public static class Scenes
 		Engine.AddScene("Splash", Splash);
 		Engine.AddScene("Pass", () => { buttons.Clear(); Obj("PassMainSc").AddComponent<PassMainSc>(); });
 		Engine.AddScene("Title", Title);
-		Engine.AddScene("Main", Main);
+		Engine.AddScene("Main", MainScene);
 	}
 
 	// Presses a button as its onClick would; false when it is not showing. A button's caption is
@@ -166,7 +165,7 @@ public static class Scenes
 		Button("rankclose", Obj("rankclose", "Untagged", title.rank.transform), (title, "ClickRankOff"));
 	}
 
-	static void Main()
+	static void MainScene()
 	{
 		buttons.Clear();
 		GameConroller game = Obj("GameController", "GameController").AddComponent<GameConroller>();
