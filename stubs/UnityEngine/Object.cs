@@ -15,22 +15,26 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : (object)a == (object)b; }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public static Object Instantiate(Object original)
-		{
-			GameObject source = original is Component c ? c.gameObject : (GameObject)original;
-			GameObject clone = source.Clone();
-			clone.WakeUp();
-			if (original is Component)
-				return clone.components[source.components.IndexOf((Component)original)];
-			return clone;
-		}
+		public static Object Instantiate(Object original) { return Instantiate(original, null, null); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object clone = Instantiate(original);
-			Transform t = clone is Component c ? c.transform : ((GameObject)clone).transform;
-			t.position = position;
-			t.rotation = rotation;
+			return Instantiate(original, (Vector3?)position, rotation);
+		}
+
+		// The clone is placed before its Awake, as in Unity.
+		static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
+		{
+			GameObject source = original is Component c ? c.gameObject : (GameObject)original;
+			GameObject clone = source.Clone();
+			if (position != null)
+			{
+				clone.transform.position = position.Value;
+				clone.transform.rotation = rotation.Value;
+			}
+			clone.WakeUp();
+			if (original is Component)
+				return clone.components[source.components.IndexOf((Component)original)];
 			return clone;
 		}
 
