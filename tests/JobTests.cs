@@ -212,7 +212,7 @@ public class JobTests : Play
 		Assert.Equal(score, PlayerPrefs.GetInt("rank1"));
 		Assert.Contains("rank1=" + score, File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
 		Assert.Contains("♪ dead0", Output);
-		Assert.Contains("analytics: screen Distance_0", Output);
+		Assert.Contains("analytics: screen Distance_100", Output);
 		Assert.Contains(Engine.Objects, o => o.name == "hitTip(Clone)");
 		Assert.True(BleedBehavior.BloodAmount > 0f);
 	}

@@ -557,9 +557,8 @@ public class PlayerController : MonoBehaviour
         PlayerPrefs.Save();
         stage.GetComponent<SaveController>().SaveData();
 
-        // distance is an int, so the division truncates before Ceil: 250 gives 2, reported as
-        // "Distance_200".
-        googleAnalytics.LogScreen("Distance_" + Mathf.Ceil(gameCtl.distance / 100) * 100);
+        // Rounded up to the next hundred: 250 is reported as "Distance_300".
+        googleAnalytics.LogScreen("Distance_" + Mathf.Ceil(gameCtl.distance / 100f) * 100);
     }
     //ランク記録する
     private void RecordRank()
