@@ -45,6 +45,18 @@ public class ScriptTests : Play
 		Engine.ResourceFolder = Directory.CreateDirectory(Path.Combine(data, "broken")).FullName;
 		File.WriteAllText(Path.Combine(Engine.ResourceFolder, "scripts.json"), json);
 		Assert.Contains(message, Assert.Throws<Exception>(() => ScriptsManager.ForceInit(true)).Message);
+		Assert.Contains(message, Assert.Throws<Exception>(() => ScriptsManager.Init(true)).Message);
+	}
+
+	[Fact]
+	public void A_loose_reload_allows_undefined_variables_and_an_event_with_text_alone_gives_it_on_a_condition()
+	{
+		Engine.ResourceFolder = Directory.CreateDirectory(Path.Combine(data, "loose")).FullName;
+		File.WriteAllText(Path.Combine(Engine.ResourceFolder, "scripts.json"), "[{\"name\":\"a\",\"text\":[[\"{nobody}\"]]},{\"name\":\"b\",\"text\":[[\"{playerName}\"]]}]");
+		ScriptsManager.ForceInit(false);
+		List<string> lines = new List<string>();
+		ScriptsManager.OnEventWithCond("b", lines, 1);
+		Assert.Equal(new[] { "鈴木" }, lines);
 	}
 
 	[Fact]

@@ -42,7 +42,7 @@ public static class ScriptsManager {
             events.Clear();
             inited = false;
         }
-        Init(true);
+        Init(strictly);
     }
 
     /**
@@ -113,6 +113,9 @@ public static class ScriptsManager {
      * 内部データベースを初期化します。
      */
     private static void InternalInit(bool strictly) {
+        // A load that failed part way left its entries behind, so both tables are emptied first.
+        variables.Clear();
+        events.Clear();
 
         // Variables are registered before Load and Verify because strict verification looks every
         // placeholder up in this table.
@@ -303,8 +306,8 @@ public sealed class ScriptEvent {
 
     public void BuildTextWithCond(List<string> scripts, int param){
         // The first condition whose BuildTextIf returns true ends the event, and later conditions
-        // are not tried.
-        foreach (ScriptCondition scond in this.conditions) {
+        // are not tried. An event with text alone has no conditions to try.
+        foreach (ScriptCondition scond in this.conditions ?? new ScriptCondition[0]) {
             if(scond.BuildTextIf(scripts, param)) {
                 return;
             }
