@@ -120,6 +120,13 @@ public class JobTests : Play
 		Assert.NotEqual(0f, Named("wheelBody").transform.rotation.y);
 		Assert.True(Named("coin").transform.position.z < -20f);
 		Assert.False(Named("startDust").activeSelf);
+		// A cloud behind the front one passes the far limit first: it goes, and the front one stays.
+		List<GameObject> clouds = Named("Sky").GetComponent<SubCareraCloudController>().cloudList;
+		GameObject front = clouds[0], passed = clouds[1];
+		passed.transform.position = new Vector3(0f, 0f, -20f);
+		Engine.Step();
+		Assert.Same(front, clouds[0]);
+		Assert.False(passed);
 	}
 
 	[Fact]

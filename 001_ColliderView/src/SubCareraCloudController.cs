@@ -120,11 +120,10 @@ public class SubCareraCloudController : MonoBehaviour {
 								}
 						}
 						cloudList[i].GetComponent<Renderer>().material.color = new Vector4(1, 1, 1, setAlpha);
-						// Removes the front cloud, not necessarily cloud i, and the loop continues
-						// with shifted indices.
+						// Removes cloud i, and the loop goes on with the cloud that moved into its place.
 						if(cloudList[i].transform.position.z < -17)
 						{
-								DestroyOldestCloud();
+								DestroyOldestCloud(i--);
 								cloudSum++;
 						}
 				}
@@ -191,9 +190,11 @@ public class SubCareraCloudController : MonoBehaviour {
 		
     
     //保存された雲を破壊
-    private void DestroyOldestCloud () {
-				GameObject oldCloud = cloudList[0];
-        cloudList.RemoveAt(0);
+    private void DestroyOldestCloud (int index) {
+				GameObject oldCloud = cloudList[index];
+        cloudList.RemoveAt(index);
+				// The material that the renderer's accessor copied for this cloud goes with it.
+				Destroy (oldCloud.GetComponent<Renderer>().material);
         Destroy (oldCloud);
     }
 		private int getRand()

@@ -52,7 +52,7 @@ namespace UnityEngine
 		public void Play(string stateName) { state = stateName; }
 	}
 
-	public class Material
+	public class Material : Object
 	{
 		public Color color = new Color(1f, 1f, 1f, 1f);
 	}
