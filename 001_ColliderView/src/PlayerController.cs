@@ -265,7 +265,7 @@ public class PlayerController : MonoBehaviour
             }
             else if (Math.Abs(Input.acceleration.x) > 0.2f)
             {
-                if (!soundCtl.moveSound1.isPlaying)
+                if (!soundCtl.moveSound1.isPlaying && !soundCtl.moveSound2.isPlaying)
                 {
                     soundCtl.PlaySe("move1");
                 }

@@ -61,7 +61,7 @@ public class SplashController : MonoBehaviour
         imgAlpha += 0.02f;
 
         //画像の透明度が1になれば効果音を鳴らす
-        if (imgAlpha > 1f && !sePlay)
+        if (imgAlpha > 1f)
         {
             //１を超えないように調整
             imgAlpha = 1f;

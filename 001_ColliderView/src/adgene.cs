@@ -9,7 +9,7 @@ public class Adgene : MonoBehaviour {
 	void Awake(){
 		
 		GoogleAnalyticsV3 googleObject = (GoogleAnalyticsV3)Instantiate(googleAnalytics);
-		googleAnalytics.StartSession();
+		googleObject.StartSession();
 	}
 
 	/// <summary>
