@@ -18,7 +18,7 @@ public class CoinCon : MonoBehaviour {
 
 	void OnTriggerEnter (Collider col) {
 		// 地面と接触判定
-		if (((Component)col).gameObject.tag == "Stage")
+		if (col.gameObject.tag == "Stage")
 		{
 			print ("TEST COIN EN");
 			transform.Translate(0f,0f,-1000f * Time.deltaTime);

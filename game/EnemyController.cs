@@ -85,7 +85,7 @@ public class EnemyController : MonoBehaviour {
 		animator.SetTrigger("run");
 
 		playerTrans = GameObject.FindGameObjectWithTag ("Player").transform;	
-		playerCtl = ((Component)playerTrans).GetComponent<PlayerController>();
+		playerCtl = playerTrans.GetComponent<PlayerController>();
 
 		// Always two entries: each Stage hit appends one and drops the first, keeping the last two
 		// stage heights.
@@ -146,7 +146,7 @@ public class EnemyController : MonoBehaviour {
 		timerRevial = getRand() % 5 + 3;
 		isDead = true;
 		animator.SetBool ("dead", true);
-		hitAnimation(((Component)transform).transform.position.x,((Component)transform).transform.position.y,((Component)transform).transform.position.z);
+		hitAnimation(transform.position.x,transform.position.y,transform.position.z);
 	}
 
 	/// <summary>
@@ -155,25 +155,25 @@ public class EnemyController : MonoBehaviour {
 	/// </summary>
 	private void setSpeed ()
 	{
-		Vector3 playerPos = ((Component)playerCtl).transform.position;
+		Vector3 playerPos = playerCtl.transform.position;
 
-		if (playerPos.z - ((Component)transform).transform.position.z > 2.0f) {
+		if (playerPos.z - transform.position.z > 2.0f) {
 			speedZ = playerCtl.speedZ+1.6f;
-		} else if (playerPos.z - ((Component)transform).transform.position.z > 1.5f) {
+		} else if (playerPos.z - transform.position.z > 1.5f) {
 			speedZ = playerCtl.speedZ+1.2f;
-		} else if (playerPos.z - ((Component)transform).transform.position.z > 0.5f) {
+		} else if (playerPos.z - transform.position.z > 0.5f) {
 			speedZ = playerCtl.speedZ+0.8f;
-		} else if (((Component)transform).transform.position.z-playerPos.z > 3.0f) {
+		} else if (transform.position.z-playerPos.z > 3.0f) {
 			speedZ = playerCtl.speedZ-1.0f;
-		} else if (((Component)transform).transform.position.z-playerPos.z > 2.0f) {
+		} else if (transform.position.z-playerPos.z > 2.0f) {
 			speedZ = playerCtl.speedZ-0.8f;
-		} else if (((Component)transform).transform.position.z-playerPos.z > 1.0f) {
+		} else if (transform.position.z-playerPos.z > 1.0f) {
 			speedZ = playerCtl.speedZ-0.6f;
-		} else if (((Component)transform).transform.position.z-playerPos.z > 0.5f) {
+		} else if (transform.position.z-playerPos.z > 0.5f) {
 			speedZ = playerCtl.speedZ-0.4f;
-		} else if (((Component)transform).transform.position.z-playerPos.z > 0.3f) {
+		} else if (transform.position.z-playerPos.z > 0.3f) {
 			speedZ = playerCtl.speedZ-0.2f;
-		} else if (playerPos.z - ((Component)transform).transform.position.z > 0.1f) {
+		} else if (playerPos.z - transform.position.z > 0.1f) {
 			speedZ = playerCtl.speedZ-0.1f;
 		} else {
 			speedZ = playerCtl.speedZ;				
@@ -210,9 +210,9 @@ public class EnemyController : MonoBehaviour {
 				transform.position = new Vector3(playerTrans.position.x, playerTrans.position.y + 10f,playerTrans.position.z - 0.6f);
 				RaycastHit hit;
 
-				if (Physics.Raycast(((Component)transform).transform.position,Vector3.down,out hit,Mathf.Infinity))
+				if (Physics.Raycast(transform.position,Vector3.down,out hit,Mathf.Infinity))
 				{			
-					((Component)transform).transform.position  = new Vector3( ((Component)transform).transform.position.x, hit.point.y, ((Component)transform).transform.position.z);
+					transform.position  = new Vector3( transform.position.x, hit.point.y, transform.position.z);
 				}
 
 			}
@@ -241,7 +241,7 @@ public class EnemyController : MonoBehaviour {
 		if (controller.isGrounded) {
 			countJump = 0;
 			groundTime = 0f;
-			((Component)transform).transform.rotation = Quaternion.Euler(10f, 0f, 0f);
+			transform.rotation = Quaternion.Euler(10f, 0f, 0f);
 
 			if (charNum == 1 || charNum == 4 ||charNum == 7){
 				people.transform.rotation = Quaternion.Euler(274.9052f, 179.8179f, 89.99993f);
@@ -253,16 +253,16 @@ public class EnemyController : MonoBehaviour {
 			if (isJump) {
 				if (lastMoveY < -20f) {
 					moveDirection.y = 7f;
-					((Component)transform).transform.rotation = Quaternion.Euler(new Vector3(-18f, 0f, 0f));
+					transform.rotation = Quaternion.Euler(new Vector3(-18f, 0f, 0f));
 				} else if (lastMoveY < -15f) {
 					moveDirection.y = 4f;
-					((Component)transform).transform.rotation = Quaternion.Euler(new Vector3(-14f, 0f, 0f));
+					transform.rotation = Quaternion.Euler(new Vector3(-14f, 0f, 0f));
 				} else if (lastMoveY < -12f) {
 					moveDirection.y = 3f;
-					((Component)transform).transform.rotation = Quaternion.Euler(new Vector3(-10f, 0f, 0f));
+					transform.rotation = Quaternion.Euler(new Vector3(-10f, 0f, 0f));
 				} else {
 					moveDirection.y = 2f;
-					((Component)transform).transform.rotation = Quaternion.Euler(new Vector3(-6f, 0f, 0f));
+					transform.rotation = Quaternion.Euler(new Vector3(-6f, 0f, 0f));
 
 				}
 
@@ -314,7 +314,7 @@ public class EnemyController : MonoBehaviour {
 		if(timeAvoid < 0f && !rayCheck  && rayCheckCnt <= 0){
 			rayCheckCnt = 60;
 		RaycastHit hitFront ,hitRight,hitLeft;
-		Vector3 pos = new Vector3 (((Component)transform).transform.position.x, ((Component)transform).transform.position.y+0.4f, ((Component)transform).transform.position.z);
+		Vector3 pos = new Vector3 (transform.position.x, transform.position.y+0.4f, transform.position.z);
 		Vector3 dir = transform.forward;
 		Vector3 right = transform.right;
 		// Left is world -X, while right follows the rival's own orientation.
@@ -338,12 +338,12 @@ public class EnemyController : MonoBehaviour {
 		}
 
 		if (Physics.Raycast(pos, dir ,out hitFront, 4.0f)) {
-			if(((Component)hitFront.collider).gameObject.tag == "WallNoJump"){
+			if(hitFront.collider.gameObject.tag == "WallNoJump"){
 				if(Physics.Raycast(pos, right ,out hitRight, 4.0f)) {
 					tmpX = hitRight.distance;
 					// An ignored player counts as an open side (distance 0), so the rival may
 					// sidestep into the player.
-					if(((Component)hitRight.collider).gameObject.tag == "Player"){
+					if(hitRight.collider.gameObject.tag == "Player"){
 						if(getRand() % abt == 0 && sgGene.currentTipIndex > 2){
 							tmpX = 0f;
 						}
@@ -352,7 +352,7 @@ public class EnemyController : MonoBehaviour {
 				}
 				if(Physics.Raycast(pos, left ,out hitLeft, 4.0f)) {
 					tmpY = hitLeft.distance;
-					if(((Component)hitLeft.collider).gameObject.tag == "Player"){
+					if(hitLeft.collider.gameObject.tag == "Player"){
 						if(getRand() % abt == 0 && sgGene.currentTipIndex > 2){
 							tmpY = 0f;
 						}
@@ -378,11 +378,11 @@ public class EnemyController : MonoBehaviour {
 				// The dodge lasts 0.5 s, and rayCheck blocks new probes until it ends.
 				timeAvoid = 0.5f;
 				rayCheck = true;
-			}else if(((Component)hitFront.collider).gameObject.tag == "Wall"){
+			}else if(hitFront.collider.gameObject.tag == "Wall"){
 				if(avoidType == 2 || getRand() %5 ==0){
 				if(Physics.Raycast(pos, right ,out hitRight, 4.0f)) {
 					tmpX = hitRight.distance;
-						if(((Component)hitRight.collider).gameObject.tag == "Player"){
+						if(hitRight.collider.gameObject.tag == "Player"){
 							if(getRand() % abt == 0 && sgGene.currentTipIndex > 2){
 								tmpX = 0f;
 							}
@@ -390,7 +390,7 @@ public class EnemyController : MonoBehaviour {
 				}				
 				if(Physics.Raycast(pos, left ,out hitLeft, 4.0f)) {
 					tmpY = hitLeft.distance;
-							if(((Component)hitLeft.collider).gameObject.tag == "Player"){
+							if(hitLeft.collider.gameObject.tag == "Player"){
 								if(getRand() % abt == 0 && sgGene.currentTipIndex > 2){
 									tmpY = 0f;
 								}
@@ -440,7 +440,7 @@ public class EnemyController : MonoBehaviour {
 
 		// moveDirection is local, so the tilt set on landing or jumping bends forward motion up or
 		// down.
-		Vector3 globalDirection = ((Component)transform).transform.TransformDirection(moveDirection);
+		Vector3 globalDirection = transform.TransformDirection(moveDirection);
 		// Move the controller
 		controller.Move(globalDirection * timeDelta);
 		
@@ -480,7 +480,7 @@ public class EnemyController : MonoBehaviour {
 			timerJump = 0f;
 			GetJumpSpeed();
 			moveDirection.y = speedJump;
-			((Component)transform).transform.rotation = Quaternion.Euler(new Vector3(-34f, 0f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(-34f, 0f, 0f));
 			animator.SetBool ("jump", true);
 			countJump++;
 		} else if (isJumpWait && countJump == 2) {
@@ -489,7 +489,7 @@ public class EnemyController : MonoBehaviour {
 			timerJump = 0f;
 			GetJumpSpeed();
 			moveDirection.y = speedJump;
-			((Component)transform).transform.rotation = Quaternion.Euler(new Vector3(-34f, 0f, 0f));
+			transform.rotation = Quaternion.Euler(new Vector3(-34f, 0f, 0f));
 			animator.SetBool ("jump", true);
 			countJump++;
 		}
@@ -506,7 +506,7 @@ public class EnemyController : MonoBehaviour {
 		timerJump = 0f;
 		moveDirection.y = 7f;
 		speedZ = 6f;
-		((Component)transform).transform.rotation = Quaternion.Euler(new Vector3(-34f, 0f, 0f));
+		transform.rotation = Quaternion.Euler(new Vector3(-34f, 0f, 0f));
 		animator.SetBool ("jump", true);
 
 	}
@@ -521,8 +521,8 @@ public class EnemyController : MonoBehaviour {
 			}
 		}
 		if (hit.gameObject.tag == "Player") {
-			Transform otherTrans = ((Component)hit.collider).transform;
-			PlayerController playerCtl = ((Component)otherTrans).GetComponent<PlayerController> ();
+			Transform otherTrans = hit.collider.transform;
+			PlayerController playerCtl = otherTrans.GetComponent<PlayerController> ();
 			// Push scale by this rival's weight: 1 gives 7, 2 gives 10, anything else gives 15.
 			// With weight 2, contact x 0.5 pushes x by 5 for 0.06 s.
 			float tmpNum = 10f;
@@ -556,8 +556,8 @@ public class EnemyController : MonoBehaviour {
 		}
 		
 		if (hit.gameObject.tag == "Enemy") {
-			Transform otherTrans = ((Component)hit.collider).transform;
-			EnemyController enemyCtl = ((Component)otherTrans).GetComponent<EnemyController> ();
+			Transform otherTrans = hit.collider.transform;
+			EnemyController enemyCtl = otherTrans.GetComponent<EnemyController> ();
 			// Against rivals, weights other than 1 and 3 keep 10.
 			float tmpNum = 10f;
 			
@@ -596,7 +596,7 @@ public class EnemyController : MonoBehaviour {
 	void OnTriggerEnter (Collider col)
 	{
 		// 地面と接触判定
-		switch (((Component)col).gameObject.tag) {
+		switch (col.gameObject.tag) {
 		// Touching a wall trigger requests a jump on the next Update; StageEnd kills.
 		case "Wall":
 			ClickJump ();

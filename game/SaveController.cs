@@ -82,7 +82,7 @@ public class SaveController : MonoBehaviour {
 				// The stored best is reread from the loaded document, so only a longer run
 				// replaces it.
 				comparedInt	= (int)LoadData();	
-				writeInt = int.Parse(sgGene.distance.ToString());
+				writeInt = sgGene.distance;
 				
 				print (comparedInt);
 				print (writeInt);

@@ -144,7 +144,7 @@ public class TitleMapGenerator : MonoBehaviour {
 		
 
 		//　ほこり
-		float dust = (float)0;
+		float dust = 0f;
 		for(int  i = 0;  i < 10;  i++){
 			dust = i * 10;
 			// Each of ten slots, 10 apart, gets dust with one chance in three, from 50 before to
@@ -201,8 +201,8 @@ public class TitleMapGenerator : MonoBehaviour {
 
 		go.transform.rotation = Quaternion.Euler(280, 0 , 0);
 
-		float treeZ = (float)0;
-		float objY = (float)0;
+		float treeZ = 0f;
+		float objY = 0f;
 		
 
 		for(int i = 1;  i < 300;  i++){
