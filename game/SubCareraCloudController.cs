@@ -166,17 +166,13 @@ public class SubCareraCloudController : MonoBehaviour {
 				
 				if(pattern == 1)
 				{
-						GameObject go = (GameObject)Instantiate (cloud1[0], getCloudRandPosition(), Quaternion.identity);
-						return go;
+						return (GameObject)Instantiate (cloud1[0], getCloudRandPosition(), Quaternion.identity);
 				}else if(pattern == 2){
-						GameObject go = (GameObject)Instantiate (cloud2[0], getCloudRandPosition(), Quaternion.identity);
-						return go;
+						return (GameObject)Instantiate (cloud2[0], getCloudRandPosition(), Quaternion.identity);
 				}else if(pattern == 3){
-						GameObject go = (GameObject)Instantiate (cloud3[0], getCloudRandPosition(), Quaternion.identity);
-						return go;
+						return (GameObject)Instantiate (cloud3[0], getCloudRandPosition(), Quaternion.identity);
 				}else{
-						GameObject go = (GameObject)Instantiate (cloud4[0], getCloudRandPosition(), Quaternion.identity);
-						return go;
+						return (GameObject)Instantiate (cloud4[0], getCloudRandPosition(), Quaternion.identity);
 				}
 		}
 		
