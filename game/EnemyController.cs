@@ -319,58 +319,58 @@ public class EnemyController : MonoBehaviour {
 		Vector3 right = transform.right;
 		// Left is world -X, while right follows the rival's own orientation.
 		Vector3 left = new Vector3 (-1f, 0f, 0f);
-		float tmpX = 0f;
-		float tmpY = 0f;
+		float rightDistance = 0f;
+		float leftDistance = 0f;
 
-		// A player beside the rival is ignored 1 time in abt. That needs tip index above 2, so 6
-		// never applies. Indices 3-4 give 1 in 5 and 9+ give 1 in 2.
-		int abt = 6;
+		// A player beside the rival is ignored 1 time in ignorePlayerOdds. That needs tip index
+		// above 2, so 6 never applies. Indices 3-4 give 1 in 5 and 9+ give 1 in 2.
+		int ignorePlayerOdds = 6;
 		if (sgGene.currentTipIndex < 3) {
-			abt = 6;			
+			ignorePlayerOdds = 6;			
 		} else if (sgGene.currentTipIndex < 5) {
-			abt = 5;
+			ignorePlayerOdds = 5;
 		} else if (sgGene.currentTipIndex < 7) {
-			abt = 4;		
+			ignorePlayerOdds = 4;		
 		} else if (sgGene.currentTipIndex < 9) {
-			abt = 3;
+			ignorePlayerOdds = 3;
 		} else {
-			abt = 2;
+			ignorePlayerOdds = 2;
 		}
 
 		if (Physics.Raycast(pos, dir ,out hitFront, 4.0f)) {
 			if(hitFront.collider.gameObject.tag == "WallNoJump"){
 				if(Physics.Raycast(pos, right ,out hitRight, 4.0f)) {
-					tmpX = hitRight.distance;
+					rightDistance = hitRight.distance;
 					// An ignored player counts as an open side (distance 0), so the rival may
 					// sidestep into the player.
 					if(hitRight.collider.gameObject.tag == "Player"){
-						if(getRand() % abt == 0 && sgGene.currentTipIndex > 2){
-							tmpX = 0f;
+						if(getRand() % ignorePlayerOdds == 0 && sgGene.currentTipIndex > 2){
+							rightDistance = 0f;
 						}
 					}
 
 				}
 				if(Physics.Raycast(pos, left ,out hitLeft, 4.0f)) {
-					tmpY = hitLeft.distance;
+					leftDistance = hitLeft.distance;
 					if(hitLeft.collider.gameObject.tag == "Player"){
-						if(getRand() % abt == 0 && sgGene.currentTipIndex > 2){
-							tmpY = 0f;
+						if(getRand() % ignorePlayerOdds == 0 && sgGene.currentTipIndex > 2){
+							leftDistance = 0f;
 						}
 					}
 				}				
 				// A zero distance means that side is open and is preferred. If both are open, the
 				// side is random; otherwise the farther hit wins.
-				if(tmpX == 0 && tmpY ==0){
+				if(rightDistance == 0 && leftDistance ==0){
 					if(getRand() % 2 == 0){
 						avoidDirection = "R";
 					}else{
 						avoidDirection = "L";
 					}
-				}else if(tmpX == 0){
+				}else if(rightDistance == 0){
 					avoidDirection = "R";
-				}else if(tmpY == 0){
+				}else if(leftDistance == 0){
 					avoidDirection = "L";
-				}else if(tmpX >= tmpY){
+				}else if(rightDistance >= leftDistance){
 					avoidDirection = "R";
 				}else {
 					avoidDirection = "L";
@@ -381,33 +381,33 @@ public class EnemyController : MonoBehaviour {
 			}else if(hitFront.collider.gameObject.tag == "Wall"){
 				if(avoidType == 2 || getRand() %5 ==0){
 				if(Physics.Raycast(pos, right ,out hitRight, 4.0f)) {
-					tmpX = hitRight.distance;
+					rightDistance = hitRight.distance;
 						if(hitRight.collider.gameObject.tag == "Player"){
-							if(getRand() % abt == 0 && sgGene.currentTipIndex > 2){
-								tmpX = 0f;
+							if(getRand() % ignorePlayerOdds == 0 && sgGene.currentTipIndex > 2){
+								rightDistance = 0f;
 							}
 						}
 				}				
 				if(Physics.Raycast(pos, left ,out hitLeft, 4.0f)) {
-					tmpY = hitLeft.distance;
+					leftDistance = hitLeft.distance;
 							if(hitLeft.collider.gameObject.tag == "Player"){
-								if(getRand() % abt == 0 && sgGene.currentTipIndex > 2){
-									tmpY = 0f;
+								if(getRand() % ignorePlayerOdds == 0 && sgGene.currentTipIndex > 2){
+									leftDistance = 0f;
 								}
 							}
 				}
 
-				if(tmpX == 0 && tmpY ==0){
+				if(rightDistance == 0 && leftDistance ==0){
 					if(getRand() % 2 == 0){
 						avoidDirection = "R";
 					}else{
 						avoidDirection = "L";
 					}
-				}else if(tmpX == 0){
+				}else if(rightDistance == 0){
 					avoidDirection = "R";
-				}else if(tmpY == 0){
+				}else if(leftDistance == 0){
 					avoidDirection = "L";
-				}else if(tmpX >= tmpY){
+				}else if(rightDistance >= leftDistance){
 					avoidDirection = "R";
 				}else {
 					avoidDirection = "L";
@@ -525,23 +525,23 @@ public class EnemyController : MonoBehaviour {
 			PlayerController playerCtl = otherTrans.GetComponent<PlayerController> ();
 			// Push scale by this rival's weight: 1 gives 7, 2 gives 10, anything else gives 15.
 			// With weight 2, contact x 0.5 pushes x by 5 for 0.06 s.
-			float tmpNum = 10f;
+			float pushSpeed = 10f;
 			
 			
 			if (weight == 1f) {
-				tmpNum = 7f;
+				pushSpeed = 7f;
 				soundCtl.PlaySe("colwin");
 			} else if(weight == 2f){
-				tmpNum = 10f;
+				pushSpeed = 10f;
 				soundCtl.PlaySe("colwin");
 			}else {
-				tmpNum = 15f;
+				pushSpeed = 15f;
 				soundCtl.PlaySe("collose");
 			}
 			
 			playerCtl.timeCollision = 0.06f;
 			
-			playerCtl.moveDirectionHit.x = hit.moveDirection.x * tmpNum;
+			playerCtl.moveDirectionHit.x = hit.moveDirection.x * pushSpeed;
 			
 			// A nearly vertical contact means landing on top, so the target bounces instead of
 			// taking a vertical push.
@@ -549,9 +549,9 @@ public class EnemyController : MonoBehaviour {
 				playerCtl.JumpFreeStamp();
 				soundCtl.PlaySe("colwin");
 			}else {
-				playerCtl.moveDirectionHit.y = hit.moveDirection.y * tmpNum;			
+				playerCtl.moveDirectionHit.y = hit.moveDirection.y * pushSpeed;			
 			}
-			playerCtl.moveDirectionHit.z = hit.moveDirection.z * tmpNum;
+			playerCtl.moveDirectionHit.z = hit.moveDirection.z * pushSpeed;
 			
 		}
 		
@@ -559,22 +559,22 @@ public class EnemyController : MonoBehaviour {
 			Transform otherTrans = hit.collider.transform;
 			EnemyController enemyCtl = otherTrans.GetComponent<EnemyController> ();
 			// Against rivals, weights other than 1 and 3 keep 10.
-			float tmpNum = 10f;
+			float pushSpeed = 10f;
 			
 			if (weight == 1f) {
-				tmpNum = 7f;
+				pushSpeed = 7f;
 			} else if(weight == 3f){
-				tmpNum = 15f;
+				pushSpeed = 15f;
 			}
 			enemyCtl.timeCollision = 0.06f;
-			enemyCtl.moveDirectionHit.x = hit.moveDirection.x * tmpNum;
+			enemyCtl.moveDirectionHit.x = hit.moveDirection.x * pushSpeed;
 			
 			if(Mathf.Abs(hit.moveDirection.y)>0.99f){
 				enemyCtl.JumpFreeStamp();
 			}else {
-				enemyCtl.moveDirectionHit.y = hit.moveDirection.y * tmpNum;			
+				enemyCtl.moveDirectionHit.y = hit.moveDirection.y * pushSpeed;			
 			}
-			enemyCtl.moveDirectionHit.z = hit.moveDirection.z * tmpNum;
+			enemyCtl.moveDirectionHit.z = hit.moveDirection.z * pushSpeed;
 		}
 		if (hit.gameObject.tag == "Stage") {
 			flatYList.Add(hit.gameObject.transform.position.y);

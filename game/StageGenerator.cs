@@ -130,9 +130,9 @@ public class StageGenerator : MonoBehaviour
 										dustPos = i * 10;
 										if(getRand() % 3 == 0)
 										{
-												GameObject rock = (GameObject)Instantiate (dustTips, new Vector3(0, 0, 0), Quaternion.identity);
-												rock.transform.parent = go.transform;
-												rock.transform.position = new Vector3(0f, stageY + 10f, go.transform.position.z + dustPos - 50f);
+												GameObject dust = (GameObject)Instantiate (dustTips, new Vector3(0, 0, 0), Quaternion.identity);
+												dust.transform.parent = go.transform;
+												dust.transform.position = new Vector3(0f, stageY + 10f, go.transform.position.z + dustPos - 50f);
 										}
 								}
 						}

@@ -144,28 +144,28 @@ public class TitleMapGenerator : MonoBehaviour {
 		
 
 		//　ほこり
-		float dust = 0f;
+		float dustPos = 0f;
 		for(int  i = 0;  i < 10;  i++){
-			dust = i * 10;
+			dustPos = i * 10;
 			// Each of ten slots, 10 apart, gets dust with one chance in three, from 50 before to
 			// 40 past the section centre.
 			if( getRand() % 3 == 0) {
-				GameObject dp = Instantiate(
+				GameObject dust = Instantiate(
 					dustTips, 
 					new Vector3(0, 0, 0),
 					Quaternion.identity
 					) as GameObject;
-				dp.transform.parent = go.transform;
-				dp.transform.position = new Vector3(0 , 
+				dust.transform.parent = go.transform;
+				dust.transform.position = new Vector3(0 , 
 				                                    stageY + 10f,
-				                                    go.transform.position.z + dust - 50f);
+				                                    go.transform.position.z + dustPos - 50f);
 				
 			}
 		}
 
 
 		//　岩
-		float rockRand = 0f;
+		float rockZ = 0f;
 		float applyX = 0f;
 
 		Dictionary<int, float > rockPosX = new Dictionary<int, float>();
@@ -174,23 +174,23 @@ public class TitleMapGenerator : MonoBehaviour {
 		// stageY.
 		for(int i = 1; i < 18; i++){
 			applyX = getRand() % 2 * 0.1f;
-			rockRand = rockRand + 6f;
+			rockZ = rockZ + 6f;
 
-			GameObject rp0 = Instantiate(
+			GameObject rock = Instantiate(
 				rockTips, 
 				new Vector3(0, 0, 0),
 				Quaternion.identity) as GameObject;
-			rp0.transform.parent = go.transform;
-			rp0.transform.position = new Vector3((roadW * -1) + applyX , stageY + 8f - ((getRand() % 70) * 0.1f) , go.transform.position.z + rockRand - 56f);
+			rock.transform.parent = go.transform;
+			rock.transform.position = new Vector3((roadW * -1) + applyX , stageY + 8f - ((getRand() % 70) * 0.1f) , go.transform.position.z + rockZ - 56f);
 			
-			GameObject rp = Instantiate(
+			GameObject rock2 = Instantiate(
 				rockTips, 
 				new Vector3(0, 0, 0),
 				Quaternion.identity
 				) as GameObject;
 			
-			rp.transform.parent = go.transform;
-			rp.transform.position = new Vector3(roadW  + applyX , stageY + 8f - ((getRand() % 70) * 0.1f) , go.transform.position.z + rockRand - 56f);
+			rock2.transform.parent = go.transform;
+			rock2.transform.position = new Vector3(roadW  + applyX , stageY + 8f - ((getRand() % 70) * 0.1f) , go.transform.position.z + rockZ - 56f);
 			
 			rockPosX[i] = roadW + applyX;
 		}
@@ -230,7 +230,7 @@ public class TitleMapGenerator : MonoBehaviour {
 			//　指定したステージの大きさを超えるとループから脱出
 			if(treeZ > StageTipSize) break;
 			
-			GameObject op = Instantiate(
+			GameObject tree = Instantiate(
 				treeTips[treeRand], 
 				new Vector3(0, 0, 0),
 				Quaternion.identity
@@ -241,41 +241,41 @@ public class TitleMapGenerator : MonoBehaviour {
 				// Each branch draws a new number, so the chances are 1/4, 3/16 and 9/64; otherwise
 				// the default rotation stays.
 				if(getRand() % 4  == 0){
-					op.transform.rotation = Quaternion.Euler(0, 90, 0);
+					tree.transform.rotation = Quaternion.Euler(0, 90, 0);
 				}else if(getRand() % 4 == 1){
-					op.transform.rotation = Quaternion.Euler(0, 180, 0);
+					tree.transform.rotation = Quaternion.Euler(0, 180, 0);
 				}else if(getRand() % 4 == 2){
-					op.transform.rotation = Quaternion.Euler(0, 270, 0);
+					tree.transform.rotation = Quaternion.Euler(0, 270, 0);
 				}
 				break;
 				
 			case 1:
 				if( getRand() % 4 == 0){
-					op.transform.rotation = Quaternion.Euler(-90, 0, 0);
+					tree.transform.rotation = Quaternion.Euler(-90, 0, 0);
 				}else if(getRand() % 4  == 1){
-					op.transform.rotation = Quaternion.Euler(-90, 90, 0);
+					tree.transform.rotation = Quaternion.Euler(-90, 90, 0);
 				}else if(getRand() %4 == 2){
-					op.transform.rotation = Quaternion.Euler(-90,270,0);
+					tree.transform.rotation = Quaternion.Euler(-90,270,0);
 				}else{
-					op.transform.rotation = Quaternion.Euler(-90,180,0);
+					tree.transform.rotation = Quaternion.Euler(-90,180,0);
 				}
 				break;
 				
 			case 2:
 				if(getRand() % 3 == 0){
-					op.transform.rotation = Quaternion.Euler(-90, 0, 0);
+					tree.transform.rotation = Quaternion.Euler(-90, 0, 0);
 				}else if(getRand() % 3 == 1){
-					op.transform.rotation = Quaternion.Euler(-90, 180, 0);
+					tree.transform.rotation = Quaternion.Euler(-90, 180, 0);
 				}else{
-					op.transform.rotation = Quaternion.Euler(-90,90,0);
+					tree.transform.rotation = Quaternion.Euler(-90,90,0);
 				}
 				break;
 				
 			case 3:
 				if( getRand() % 2 == 0 ){
-					op.transform.rotation = Quaternion.Euler(0,-90,-90);
+					tree.transform.rotation = Quaternion.Euler(0,-90,-90);
 				} else {
-					op.transform.rotation = Quaternion.Euler(0 ,90,90);
+					tree.transform.rotation = Quaternion.Euler(0 ,90,90);
 				}
 				objY = (getRand() % 45) * 0.01f;
 				break;
@@ -285,12 +285,12 @@ public class TitleMapGenerator : MonoBehaviour {
 				break;
 
 			case 5:
-				op.transform.rotation = Quaternion.Euler(-90 ,0,0);
+				tree.transform.rotation = Quaternion.Euler(-90 ,0,0);
 				objY = 0.15f;
 				break;
 				
 			case 7:
-				op.transform.rotation = Quaternion.Euler(0, (getRand()%60)-30 ,0);
+				tree.transform.rotation = Quaternion.Euler(0, (getRand()%60)-30 ,0);
 				break;
 			
 			case 8:
@@ -298,45 +298,45 @@ public class TitleMapGenerator : MonoBehaviour {
 				break;
 
 			case 9:
-				op.transform.rotation = Quaternion.Euler(0,96,0);
+				tree.transform.rotation = Quaternion.Euler(0,96,0);
 				objY = (getRand() % 45) * 0.01f;
 				break;
 				
 			case 10:
-				op.transform.rotation = Quaternion.Euler(0,-270,0);
+				tree.transform.rotation = Quaternion.Euler(0,-270,0);
 				objY = (getRand() % 30) * 0.01f;
 				break;
 			
 			case 11:
-				op.transform.rotation = Quaternion.Euler(0,276.1158f,0);
+				tree.transform.rotation = Quaternion.Euler(0,276.1158f,0);
 				objY = (getRand() % 45) * 0.01f;
 				break;
 			
 			case 12:
-				op.transform.rotation = Quaternion.Euler(0,270,-270);
+				tree.transform.rotation = Quaternion.Euler(0,270,-270);
 				objY = (getRand() % 45) * 0.01f;
 				break;
 			}
 
 			// The ray starts 30 above the section origin.
-			op.transform.position = new Vector3(treeX , go.transform.position.y + cubuYSize + 10f, go.transform.position.z + treeZ - 50);
+			tree.transform.position = new Vector3(treeX , go.transform.position.y + cubuYSize + 10f, go.transform.position.z + treeZ - 50);
 
 			RaycastHit hit; 
 			// A tree over Wall or Tree is hidden at y -10000; over Stage it rests on the hit point
 			// plus objY; with no hit it stays at the start height.
-			if(Physics.Raycast(op.transform.position,Vector3.down, out hit, Mathf.Infinity)){
+			if(Physics.Raycast(tree.transform.position,Vector3.down, out hit, Mathf.Infinity)){
 
 				if(hit.transform.tag == "Wall"){
-					op.transform.position = new Vector3(op.transform.position.x, -10000, op.transform.position.z);
+					tree.transform.position = new Vector3(tree.transform.position.x, -10000, tree.transform.position.z);
 				} else if (hit.transform.tag == "Stage"){
-				    op.transform.position = new Vector3(op.transform.position.x, hit.point.y + objY , op.transform.position.z);
+				    tree.transform.position = new Vector3(tree.transform.position.x, hit.point.y + objY , tree.transform.position.z);
 				} else if( hit.transform.tag == "Tree"){
-					op.transform.position = new Vector3(op.transform.position.x, -10000 , op.transform.position.z);
+					tree.transform.position = new Vector3(tree.transform.position.x, -10000 , tree.transform.position.z);
 				}
 			}
 			
 			// Parenting lets DestroyOldestStage remove the trees with their section.
-			op.transform.parent = go.transform;
+			tree.transform.parent = go.transform;
 		}
 
 		DestroyOldestMap();
