@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of ../shared/jobs.md, started through the example's scenes as a player would.
-public class JobTests : Play
+// One test for each thing the game does, started through the example's scenes as a player would.
+public class GameplayTests : Play
 {
 	[Fact]
 	public void Splash_fades_in_plays_its_sound_fades_out_and_opens_the_title()
